@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 
 public class GameUI2d : MonoBehaviour
