@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// The scene as the game's scene file holds it: the cameras, the HUD, the music, the game, a ball
+/// The scene as Unity would load it: the cameras, the HUD, the music, the game, a ball
 /// and an obstacle, with the fields that its inspector sets.
 /// </summary>
 public static class Scene
