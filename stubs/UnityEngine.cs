@@ -273,12 +273,10 @@ namespace UnityEngine
 			{
 				go.transform.SetParent(null);
 				foreach (Component k in go.GetComponentsInChildren<Component>(true))
-				{
 					k.destroyed = k.gameObject.destroyed = true;
-					GameObject.scene.Remove(k.gameObject);
-					coroutines.RemoveAll(r => r.owner == k);
-				}
 			}
+			GameObject.scene.RemoveAll(g => g.destroyed);
+			coroutines.RemoveAll(r => r.owner.destroyed);
 			destroyQueue.Clear();
 		}
 
@@ -287,7 +285,9 @@ namespace UnityEngine
 		// A click on an active object reaches its click handlers, as the event system delivers it.
 		public static void Click(GameObject go)
 		{
-			foreach (IPointerClickHandler handler in go.components.OfType<IPointerClickHandler>().Where(h => go.activeInHierarchy).ToArray())
+			if (!go.activeInHierarchy)
+				return;
+			foreach (IPointerClickHandler handler in go.components.OfType<IPointerClickHandler>().ToArray())
 				handler.OnPointerClick(new PointerEventData());
 		}
 
