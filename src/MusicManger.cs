@@ -92,10 +92,8 @@ public class MusicManger : MonoBehaviour
 			clip = (AudioClip)Resources.Load(soundPath) as AudioClip;
 		}
 
-		// The mute and pitch settings apply to _SoundSource, while the clip plays on
-		// _SoundSource1.
-		_SoundSource.pitch = 1.0f ;
-				_SoundSource.mute = m_mute_sound;
+		_SoundSource1.pitch = 1.0f ;
+				_SoundSource1.mute = m_mute_sound;
 				_SoundSource1.clip = clip;
 				_SoundSource1.Play();
 			
@@ -165,8 +163,8 @@ public class MusicManger : MonoBehaviour
 		{
 			clip = (AudioClip)Resources.Load(soundPath) as AudioClip;
 		}
-		_SoundSource.pitch = 1;
-				_SoundSource.mute = m_mute_sound;
+		_SoundSource1.pitch = 1;
+				_SoundSource1.mute = m_mute_sound;
 				_SoundSource1.clip = clip;
 
 				// PlayOneShot overlaps with whatever is already playing instead of replacing the

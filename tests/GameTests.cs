@@ -284,7 +284,11 @@ public class GameTests
 		Assert.False(_SoundSource.isPlaying);
 		Assert.Contains("UI: one shot button", Log(() => music.PlayOneShot("music/button")));
 		PlayerPrefs.SetInt(GameRecord.SOUND, 0);
-		MusicManger.Get(Scene.ui).PlaySound1("music/button");
+		Assert.Contains("play button muted", Log(() => MusicManger.Get(Scene.ui).PlaySound("music/button")));
+		_SoundSource1.mute = false;
+		Assert.Contains("shot button muted", Log(() => music.PlayOneShot("music/button")));
+		_SoundSource1.mute = false;
+		music.PlaySound1("music/button");
 		Assert.True(_SoundSource1.mute);
 	}
 
