@@ -64,7 +64,7 @@ public class MusicManger : MonoBehaviour
 		{
 			// The cache dictionary is only read and never filled here, so each play loads the clip
 			// from Resources.
-			clip = (AudioClip)Resources.Load(musicPath) as AudioClip;
+			clip = Resources.Load(musicPath) as AudioClip;
 		}
 
 			//背景音乐循环播放
@@ -89,7 +89,7 @@ public class MusicManger : MonoBehaviour
 		}
 		else
 		{
-			clip = (AudioClip)Resources.Load(soundPath) as AudioClip;
+			clip = Resources.Load(soundPath) as AudioClip;
 		}
 
 		_SoundSource1.pitch = 1.0f ;
@@ -109,7 +109,7 @@ public class MusicManger : MonoBehaviour
 		}
 		else
 		{
-			clip = (AudioClip)Resources.Load(soundPath) as AudioClip;
+			clip = Resources.Load(soundPath) as AudioClip;
 		}
 		_SoundSource1.pitch = 1.0f;
 		_SoundSource1.mute = m_mute_sound;
@@ -138,7 +138,7 @@ public class MusicManger : MonoBehaviour
 		}
 		else
 		{
-			clip = (AudioClip)Resources.Load(soundPath) as AudioClip;
+			clip = Resources.Load(soundPath) as AudioClip;
 		}
 		source.mute = m_mute_sound;
 		source.pitch = 1;
@@ -161,7 +161,7 @@ public class MusicManger : MonoBehaviour
 		}
 		else
 		{
-			clip = (AudioClip)Resources.Load(soundPath) as AudioClip;
+			clip = Resources.Load(soundPath) as AudioClip;
 		}
 		_SoundSource1.pitch = 1;
 				_SoundSource1.mute = m_mute_sound;
