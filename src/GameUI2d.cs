@@ -43,8 +43,8 @@ public class GameUI2d : MonoBehaviour
 
 		// Vibration and sound default to 1 (on); the "close" overlay shows only when the stored
 		// value is 0.
-		int vibarte = PlayerPrefs.GetInt(GameRecord.VIBRATE,1);
-		transform.Find("MainBtns/SetBtn/Obj/VibrateBtn/close").gameObject.SetActive(vibarte==0);
+		int vibrate = PlayerPrefs.GetInt(GameRecord.VIBRATE,1);
+		transform.Find("MainBtns/SetBtn/Obj/VibrateBtn/close").gameObject.SetActive(vibrate==0);
 
 		int sound = PlayerPrefs.GetInt(GameRecord.SOUND,1);
 		transform.Find("MainBtns/SetBtn/Obj/SoundBtn/close").gameObject.SetActive(sound==0);
@@ -245,7 +245,6 @@ public class GameUI2d : MonoBehaviour
 		{
 			tran.gameObject.SetActive(true);
 			tran.Find("Coins/coinsText").GetComponent<Text>().text = PlayerPrefs.GetInt(GameRecord.COINS,0).ToString();
-			string time = PlayerPrefs.GetString(GameRecord.SIGN_TIME,"0");
 			if(SignWin.IsCanSign() ||SignWin.IsTaskCanClaim() || SignWin.IsAchievementCanClaim())
 			{
 				tran.Find("TaskBtn/Tanhao").gameObject.SetActive(true);
