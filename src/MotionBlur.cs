@@ -42,7 +42,6 @@ public class MotionBlur : MonoBehaviour
     #region 方法
     private Material CheckShaderAndCreatMat(Shader shader, Material material)
     {
-        Material mat = null;
         if (shader != null && shader.isSupported)
         {
             if (material == null || material.shader != shader)
@@ -56,7 +55,7 @@ public class MotionBlur : MonoBehaviour
         }
         else
         {
-            return mat;
+            return null;
         }
     }
     #endregion
