@@ -30,11 +30,11 @@ public class LocalizationManager
 		// Each line is split as key=value, and only the first two parts are kept, so an '=' inside
 		// a value truncates it. A duplicate key throws from dic.Add, and values keep any trailing
 		// '\r'.
-		foreach (var lines in text_lines)
+		foreach (var line in text_lines)
 		{
-			if (lines == null)
+			if (line == null)
 				continue;
-			string[] words = lines.Split('=');
+			string[] words = line.Split('=');
 			if (words.Length < 2)
 				continue;
 
